@@ -105,8 +105,9 @@ public class Bubble : Projectile {
 	public override void doAliveLogic (){
 
 
-		// Once alive, the bubble floats straight up at 1 unit per second.
+		// Once alive, the bubble floats up at 1 unit per second, then drifts with the level's wind.
 		velocity = Vector3.up;
+		canFloat = true;
 
 	
 	}

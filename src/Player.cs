@@ -395,6 +395,7 @@ public class Player : Agent
 
 	public void notifyCombo(int enemiesKilled, int bubblesPopped)
 	{
+		this.enemiesKilled += enemiesKilled;
 		scorer.popBubblesCombo(bubblesPopped);
 	}
 

@@ -52,15 +52,16 @@ public class Bouncing : Projectile {
 	
 	public  void bounce(Collider other){
 
-		// Each axis flips separately, so a corner contact reverses both axes.
+		// Each axis turns away from the block separately, so a corner contact reverses both axes;
+		// two blocks entered at once must not turn it back.
 		if(checkAbove(other) || checkBelow (other)){
 			
-			velocity.y = -velocity.y;
+			velocity.y = checkAbove(other)? Mathf.Abs(velocity.y) : -Mathf.Abs(velocity.y);
 		}
 		
 		if(checkLeft(other) || checkRight(other)){
 			
-			velocity.x = -velocity.x;
+			velocity.x = checkRight(other)? Mathf.Abs(velocity.x) : -Mathf.Abs(velocity.x);
 		}
 		
 	}

@@ -59,7 +59,7 @@ public class Enemy : Agent {
 	public override void checkDyingCollision(Collider other) {
 		switch(other.gameObject.tag) {
 		case "side_wall":
-			lastDirectionX*=-1; // INVERTI X
+			lastDirectionX=trans.position.x<other.transform.position.x? -1 : 1; // away from the wall (two wall blocks entered at once must not flip back)
 			break;
 		case "block":
 			if(dyingMovementSpeedY<=-10) {

@@ -2,13 +2,15 @@ using UnityEngine;
 
 public class HurryUpText : MonoBehaviour {
 	private float selfTime=0;
+	private float blinkTime=0; // its own timer, so selfTime can reach 5
 	private float moveSpeed=5;
 	public void Update() {
 		selfTime+=Time.deltaTime;
+		blinkTime+=Time.deltaTime;
 		transform.position+=Vector3.right*Time.deltaTime*moveSpeed;
-		if(selfTime>=0.1f) {
+		if(blinkTime>=0.1f) {
 			renderer.enabled=!renderer.enabled;
-			selfTime=0;
+			blinkTime=0;
 		}
 		if(selfTime>5) {
 			gameObject.active=false;

@@ -82,8 +82,6 @@ namespace HighScoreServer {
 				body = "missing or bad name, score, bubbles or enemy";
 				return 400;
 			}
-			// ';' and line breaks would break the "name;score;bubbles;floor" lines.
-			name = name.Replace(';', ' ').Replace('\n', ' ').Replace('\r', ' ');
 			lock (tables) {
 				tables[table].Add(new Entry { name = name, score = score, bubbles = bubbles, floor = floor });
 			}

@@ -37,14 +37,15 @@ namespace UnityEngine {
 	}
 
 	// A GET request on a background task; HttpClient's default handler honours http_proxy.
+	// Each request has its own client, so it takes HttpClient.DefaultProxy as it is now.
 	public sealed class WWW {
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		volatile bool done;
 		string body = "", failure;
 
 		public WWW(string url) {
 			Task.Run(async () => {
 				try {
+					using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 					using var response = await client.GetAsync(url);
 					body = await response.Content.ReadAsStringAsync();
 					if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;

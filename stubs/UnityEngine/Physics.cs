@@ -77,7 +77,7 @@ namespace UnityEngine {
 		static int cell(float v) => (int)Math.Floor(v / CELL);
 		static long key(int ix, int iy) => ((long)ix << 32) | (uint)iy;
 
-		// Tests every pair of active colliders on different objects, one of which listens, and
+		// Tests every pair of active colliders on unrelated objects, one of which listens, and
 		// sends Enter for a new overlap, Stay while it lasts and Exit when it ends. Pairs whose
 		// object was deactivated or destroyed are dropped silently.
 		internal static void step() {
@@ -117,7 +117,7 @@ namespace UnityEngine {
 							if (b.stamp == stamp) continue;
 							b.stamp = stamp;
 							// A pair of two listeners is taken from the one with the lower id.
-							if (b.go == a.go || (a.listens && a.id > b.id) || !a.overlaps(b)) continue;
+							if (b.go == a.go || (a.listens && a.id > b.id) || !a.overlaps(b) || within(a.go, b.go) || within(b.go, a.go)) continue;
 							var (x, y) = a.id < b.id ? (a, b) : (b, a);
 							now[((long)x.id << 32) | (uint)y.id] = (x, y);
 						}
@@ -153,6 +153,13 @@ namespace UnityEngine {
 		static void sendExit(GameObject go, Collider other) {
 			foreach (var c in go.components.ToArray())
 				if (c is MonoBehaviour b && !b.destroyed && go.activeInScene) Messages.call(Messages.of(b).exit, b, other);
+		}
+
+		// A child's collider is part of its parent's, so the two never trigger each other.
+		static bool within(GameObject child, GameObject parent) {
+			for (Transform t = child.transform.parent; t != null; t = t.parent)
+				if (t == parent.transform) return true;
+			return false;
 		}
 
 		static bool gone(Collider c) => c.destroyed || !c.go.activeInScene;

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -87,7 +89,7 @@ public class RulesTests {
 	public void localTopFiveWhenServerUnreachable() {
 		Engine.reset();
 		// Nothing listens on the discard port, so both requests fail
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
 		int[] scores = { 500, 400, 300, 200, 100 };
 		for (int i = 1; i <= 5; i++) {
 			PlayerPrefs.SetString("name" + i, "p" + i);
@@ -113,7 +115,6 @@ public class RulesTests {
 			}
 		} finally {
 			Console.SetOut(console);
-			Environment.SetEnvironmentVariable("http_proxy", null);
 		}
 
 		Assert.Contains("There was an error posting the high score", output.ToString());

@@ -14,9 +14,8 @@ public static class Program {
 	public static void Main(string[] args) {
 		Scenes.register();
 		Engine.sceneLoaded += name => Console.WriteLine("scene loaded: " + name);
+		// The load takes effect in the first frame run, so a `seed` given before it shapes the level
 		Application.LoadLevel(args.Length > 0 ? args[0] : "TitleScreen");
-		// The load takes effect in the first frame
-		Engine.step(FRAME);
 		string line;
 		while (!Application.quitRequested && (line = Console.ReadLine()) != null) {
 			if (!command(line, Console.Out)) break;

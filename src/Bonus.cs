@@ -12,7 +12,7 @@ public class Bonus : MonoBehaviour {
 	public int bonusPoints = 100;
 	public int size = 1;
 	public PowerUpEffect powerUp;
-	public float powerUpDuration;
+	public int powerUpDuration;
 	private int grade = 1;
 	
 	public string sfxName;
@@ -59,7 +59,7 @@ public class Bonus : MonoBehaviour {
 		bonusTextGo.transform.parent = null;
 		bonusTextGo.active = true;
 		sfx.Play();
-		if(powerUp) player.startPowerUp(powerUp, (int)powerUpDuration);
+		if(powerUp) player.startPowerUp(powerUp, powerUpDuration);
 		Destroy(gameObject);
 		// Integer division: levels 0 to 9 give x1, 10 to 19 give x2; e.g. 100 * 2 * 2 = 400.
 		return bonusPoints*grade*(1+enemyLevel/10);

@@ -292,7 +292,7 @@ public static class Scenes {
 		}
 	});
 
-	static GameObject dummyStartPlayer() => prefab("DummyStartPlayer", go => {
+	public static GameObject dummyStartPlayer() => prefab("DummyStartPlayer", go => {
 		DummyStartPlayer dummy = go.AddComponent<DummyStartPlayer>();
 		fakePlayer(go, out dummy.playerGo, out dummy.bubbleGo);
 		dummy.anim = clips(dummy.playerGo, ("idle", 1f));

@@ -13,8 +13,7 @@ namespace UnityEngine {
 		// of the original. The clone is a scene object; active ones get Awake at once.
 		internal static Object instantiate(Object original) {
 			if (original == null) throw new ArgumentException("Instantiate: the original is null");
-			GameObject rootGo = original is Component oc ? oc.go : original as GameObject;
-			if (rootGo == null) return cloneLoose(original);
+			GameObject rootGo = original is Component oc ? oc.go : (GameObject)original;
 
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<(Component from, Component to)>();
@@ -58,15 +57,6 @@ namespace UnityEngine {
 			return map[original];
 		}
 
-		// An object outside any hierarchy (e.g. a Material): a copy of its fields.
-		static Object cloneLoose(Object original) {
-			var copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-			foreach (var f in fields(original.GetType())) f.SetValue(copy, copyValue(f.GetValue(original), map));
-			copy.onCloned();
-			return copy;
-		}
-
 		// Every instance field of the type and its base classes.
 		static FieldInfo[] fields(Type type) {
 			if (fieldCache.TryGetValue(type, out var list)) return list;
@@ -77,8 +67,8 @@ namespace UnityEngine {
 			return fieldCache[type] = result.ToArray();
 		}
 
-		// Objects of the cloned hierarchy become their clones; arrays, lists and dictionaries are
-		// copied (with their elements mapped); other values stay.
+		// Objects of the cloned hierarchy become their clones; arrays and lists are copied (with
+		// their elements mapped); other values stay.
 		static object copyValue(object v, Dictionary<Object, Object> map) {
 			switch (v) {
 			case null:
@@ -92,19 +82,10 @@ namespace UnityEngine {
 				return arr;
 			}
 			Type type = v.GetType();
-			if (!type.IsGenericType) return v;
-			Type def = type.GetGenericTypeDefinition();
-			if (def == typeof(List<>)) {
-				var list = (IList)Activator.CreateInstance(type);
-				foreach (var e in (IList)v) list.Add(copyValue(e, map));
-				return list;
-			}
-			if (def == typeof(Dictionary<,>)) {
-				var dict = (IDictionary)Activator.CreateInstance(type);
-				foreach (DictionaryEntry e in (IDictionary)v) dict[copyValue(e.Key, map)] = copyValue(e.Value, map);
-				return dict;
-			}
-			return v;
+			if (!type.IsGenericType || type.GetGenericTypeDefinition() != typeof(List<>)) return v;
+			var list = (IList)Activator.CreateInstance(type);
+			foreach (var e in (IList)v) list.Add(copyValue(e, map));
+			return list;
 		}
 	}
 }

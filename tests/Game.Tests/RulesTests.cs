@@ -138,10 +138,10 @@ public class RulesTests {
 			StartGame.gameMode = StartGame.GameMode.ARCADE;
 			StartGame.nPlayers = 3;   // left by an earlier game: the title starts again with one
 			StartGame start = new GameObject("StartGame").AddComponent<StartGame>();
-			start.dummyPlayerPrefab = dummyPrefab();
+			start.dummyPlayerPrefab = Scenes.dummyStartPlayer();
 			Engine.step(FRAME);
 			Assert.Equal(1, StartGame.nPlayers);
-			Assert.Single(dummies());
+			Assert.Single(Play.all<DummyStartPlayer>());
 
 			// Player 3 cannot join before player 2; then it joins with a new press
 			Input.setAxis("P3_fire", 1);
@@ -155,8 +155,8 @@ public class RulesTests {
 			Input.setAxis("P3_fire", 1);
 			Engine.step(FRAME);
 			Assert.Equal(3, StartGame.nPlayers);
-			DummyStartPlayer[] shown = dummies();
-			Assert.Equal(3, shown.Length);
+			var shown = Play.all<DummyStartPlayer>();
+			Assert.Equal(3, shown.Count);
 			Assert.Equal(StartGame.playerColors[2], shown[2].playerGo.renderer.materials[1].color);
 
 			// UP and DOWN switch the mode, once per press
@@ -183,21 +183,4 @@ public class RulesTests {
 			Engine.reset();
 		}
 	}
-
-	// A title dummy: a body with four materials and a bubble
-	static GameObject dummyPrefab() {
-		GameObject go = Engine.prefab("DummyStartPlayer");
-		DummyStartPlayer dummy = go.AddComponent<DummyStartPlayer>();
-		dummy.playerGo = new GameObject("Player");
-		dummy.playerGo.transform.parent = go.transform;
-		dummy.playerGo.AddComponent<Renderer>().materials = new[] { new Material(), new Material(), new Material(), new Material() };
-		dummy.anim = dummy.playerGo.AddComponent<Animation>();
-		dummy.bubbleGo = new GameObject("Bubble");
-		dummy.bubbleGo.transform.parent = go.transform;
-		dummy.bubbleGo.AddComponent<Renderer>();
-		return go;
-	}
-
-	static DummyStartPlayer[] dummies() =>
-		Engine.sceneObjects().Select(go => go.GetComponent<DummyStartPlayer>()).Where(d => d != null).ToArray();
 }

@@ -385,6 +385,11 @@ public class Agent : CollidingObject {
 	}
 	
 	public void setProjectilePrefab(GameObject projectilePrefab) {
+		// A held growing projectile is let go, as if fire were released
+		if(isGrowingProjectile) {
+			isGrowingProjectile = false;
+			shootProjectile();
+		}
 		this.projectilePrefab = projectilePrefab;
 		projectileType = projectilePrefab.GetComponent<Projectile>();
 	}

@@ -18,8 +18,6 @@ public class BigBabol : Bubble {
 
 	public override void doShootLogic (Vector3 ownerDirection, float ownerShootSpeed){
 
-		// Unlike Bubble, this never sets strugglingTime, so the caught agent's struggle timer
-		// starts at zero.
 		setVelocity(ownerDirection*ownerShootSpeed*SHOOT_SPEED);
 
 	}
@@ -40,6 +38,7 @@ public class BigBabol : Bubble {
 				catchInside(caughtAgent.transform);
 				setAlive();
 				this.caughtAgent = caughtAgent;
+				this.strugglingTime = STRUGGLING_DELAY;
 			}
 			
 			break;

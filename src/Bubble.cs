@@ -37,7 +37,7 @@ public class Bubble : Projectile {
 
 	private const float BUMP_SPEED_WALLS = 2;
 
-	private const float STRUGGLING_DELAY = 5f;
+	protected const float STRUGGLING_DELAY = 5f;
 
 	private List<GameObject> neighBubbles;
 	public Agent caughtAgent;
@@ -46,7 +46,7 @@ public class Bubble : Projectile {
 
 	private PopStatistics statistics;
 
-	private float strugglingTime;
+	protected float strugglingTime;
 
 	public GameObject popParticles;
 

@@ -58,7 +58,7 @@ public class Globals : MonoBehaviour { // singleton
 			lastTime = Time.realtimeSinceStartup;
 		
 			pauseTime -= pauseChange;
-			if (pauseTime < 0) {
+			if (pauseTime <= 0) {
 				pauseTime = 0;
 				Time.timeScale = 1; //ricomincio a far scorrere il tempo
 				soundPlayer.resumeMusic();
@@ -69,12 +69,14 @@ public class Globals : MonoBehaviour { // singleton
 	public static void resetLevel() {
 		Player.currentlyAlivePlayers=0;
 		paused=false;
+		Time.timeScale=1; // a restart ends any pause
 		Application.LoadLevel(Application.loadedLevel); // resetta anche le statiche per andare a zero
 	}
 	
 	public static void goToTitle() {
 		Player.currentlyAlivePlayers=0;
 		paused=false;
+		Time.timeScale=1;
 		Application.LoadLevel("TitleScreen");// resetta anche le statiche per andare a zero
 	}
 }

@@ -134,5 +134,21 @@ public class BubbleJobsTests {
 		Assert.Equal(1f, Time.timeScale);
 		Play.run(5);
 		Assert.NotEqual(at, bubble.position);
+
+		// A pause whose countdown lands exactly on 0 ends too
+		double now = (double)typeof(Time).GetField("exactRealtime", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Globals.instance.pauseGame((float)(now + Play.FRAME) - Time.realtimeSinceStartup);
+		Play.run(1);
+		Assert.Equal(1f, Time.timeScale);
+
+		// R during a pause restarts a level that runs
+		Globals.instance.pauseGame(8);
+		Input.pressKey("r");
+		Play.run(2);
+		p = Play.one<Player>();
+		float x = p.transform.position.x;
+		Input.setAxis("P1_horiz", 1);
+		Play.run(20);
+		Assert.True(p.transform.position.x > x + 0.5f);
 	}
 }

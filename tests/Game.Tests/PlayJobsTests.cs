@@ -48,6 +48,18 @@ public class PlayJobsTests {
 			float x = babol.transform.position.x;
 			Play.run(5);
 			Assert.True(babol && babol.transform.position.x > x + 1);
+
+			// A held BigBabol's catch holds
+			Input.setAxis("P1_fire", 1);
+			Play.run(15);
+			Enemy enemy = Play.one<Enemy>();
+			enemy.transform.position = p.transform.position + Vector3.right;
+			Play.run(1);
+			Assert.True(enemy.isCaught());
+			Play.seconds(1);
+			Assert.True(enemy.isCaught());
+			Input.setAxis("P1_fire", 0);
+			Play.run(2);
 			p.removeCurrentPowerUp();
 
 			// Walk left under the shelf, jump, land on it and stay there
@@ -138,10 +150,17 @@ public class PlayJobsTests {
 		float full = bar.transform.localScale.x;
 		Play.seconds(5);
 		Assert.InRange(bar.transform.localScale.x, 0.4f * full, 0.6f * full);
-		Play.seconds(5);
+		// Fire held as it runs out: the growing BigBabol is let go, the next shot is a plain bubble
+		Play.seconds(4);
+		Input.setAxis("P1_fire", 1);
+		Play.seconds(1.2f);
 		Assert.False(bar.active);
 		Assert.False(p.invincible || p.invulnerable);
 		Assert.Same(bubble, p.projectilePrefab);
+		Assert.DoesNotContain(Play.all<BigBabol>(), b => b.transform.parent == p.transform);
+		Play.seconds(0.3f);
+		Assert.Contains(Play.all<Bubble>(), b => b.owner == p && !(b is BigBabol));
+		Input.setAxis("P1_fire", 0);
 
 		// Taken again, DOWN drops it at once
 		take(-1);

@@ -294,18 +294,19 @@ public class LevelCreator : MonoBehaviour {
     }
 
     /// <summary>
-    /// Live enemies are queued two floors above the current one and activate when changeLevel
-    /// reaches that floor minus one. currentFloor+2 must stay below the floor count.
+    /// Live enemies are queued two floors above the current one (at most on the top floor) and
+    /// activate when changeLevel reaches that floor minus one.
     /// </summary>
     public void respawn(Enemy enemy) {
         if(enemy.isDying() || enemy.isDead()) {
             Destroy(enemy.gameObject);
         }
         else {
-            agentsToSpawn[currentFloor+2].Add(enemy);
+            int floor = Mathf.Min(currentFloor+2, agentsToSpawn.Length-1);
+            agentsToSpawn[floor].Add(enemy);
             enemy.increaseAnger();
             enemy.setInactive();
-            enemy.transform.position = getAvailablePosition(currentFloor+2);
+            enemy.transform.position = getAvailablePosition(floor);
         }
 
     }
@@ -534,6 +535,7 @@ public class LevelCreator : MonoBehaviour {
     //Put a player in a platform in this level
     public void changeLevel(int level) {
         currentFloor = level;
+        if(level+1 >= agentsToSpawn.Length) return; // the top floor: nothing above to wake
         foreach(Agent agent in agentsToSpawn[level+1]) {
             agent.setActive();
             if(agent as Player) {
@@ -554,9 +556,10 @@ public class LevelCreator : MonoBehaviour {
     /// list is activated.
     /// </summary>
     public void respawn(Player player) {
-        agentsToSpawn[currentFloor+2].Add(player);
+        int floor = Mathf.Min(currentFloor+2, agentsToSpawn.Length-1);
+        agentsToSpawn[floor].Add(player);
         player.gameObject.SetActiveRecursively(false);
-        player.transform.position = getAvailablePosition(currentFloor+2);
+        player.transform.position = getAvailablePosition(floor);
     }
 
     public void createPlayer(int playerId) {

@@ -162,6 +162,7 @@ namespace UnityEngine {
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
+		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		internal static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);

@@ -150,6 +150,26 @@ public class EnemyJobsTests {
 	}
 
 	[Fact]
+	public void atTheTopEnemiesAndPlayersQueueOnTheTopFloor() {
+		Player p1 = level(2), p2 = Player.players[1];
+		// Floor 18: the boss on the top floor wakes
+		p1.transform.position = p2.transform.position = new Vector3(0, 18 * 12.5f + 1, 0);
+		Globals.mainCameraTr.position = new Vector3(0, 18 * 12.5f + 5, -20);
+		Play.run(2);
+		Assert.True(Globals.levelCreator.bossGo.active);
+		Enemy e = spawn("StandingStill", 0, GameObject.Find("Main Camera - Persp/Respawner").transform.position.y);
+		Play.run(2);
+		Assert.False(e.gameObject.active);
+		Assert.Contains(e, Globals.levelCreator.agentsToSpawn[19]);
+		Assert.InRange(e.transform.position.y, 19 * 12.5f, 20 * 12.5f);
+		p1.forceKill();
+		Play.seconds(2.5f);
+		Assert.True(p1.isDead() && p2.isAlive());
+		Assert.Equal(1, Player.currentlyAlivePlayers);
+		Assert.False(Globals.hsController.gameObject.active);
+	}
+
+	[Fact]
 	public void enemyTouchCostsLivesAndAllDeadShowsHighScores() {
 		Player p1 = level(2), p2 = Player.players[1];
 		Enemy enemy = spawn("StandingStill", 6, 20);

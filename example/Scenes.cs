@@ -212,9 +212,10 @@ public static class Scenes {
 		return list.ToArray();
 	}
 
-	// Also the shooting enemies' weapons: they hit players too
-	static GameObject lollipop() => projectile<Lollipop>("Lollipop", rgb(1, 0.5f, 0.8f), 5);
-	static GameObject hammer() => projectile<Hammer>("Hammer", rgb(0.6f, 0.4f, 0.2f), 5);
+	// Also the shooting enemies' weapons: they hit players too. A small sphere, as a throw starts
+	// at its thrower's edge and must be clear of it.
+	static GameObject lollipop() => projectile<Lollipop>("Lollipop", rgb(1, 0.5f, 0.8f), 5, null, 0.05f);
+	static GameObject hammer() => projectile<Hammer>("Hammer", rgb(0.6f, 0.4f, 0.2f), 5, null, 0.05f);
 
 	// A bubble (or the growing BigBabol): pops with particles left behind
 	static GameObject bubble<T>(string name, Color color) where T : Bubble => projectile<T>(name, color, 0, b => {
@@ -225,9 +226,10 @@ public static class Scenes {
 		b.popParticles.AddComponent<ParticleSystem>();
 	});
 
-	// A projectile: trigger box, coloured "Model" child, its weight among bubble contents
-	static GameObject projectile<T>(string name, Color color, int frequency, System.Action<T> setup = null) where T : Projectile => prefab(name, go => {
-		go.AddComponent<Collider>();
+	// A projectile: trigger box (or a sphere of that radius), coloured "Model" child, its weight among bubble contents
+	static GameObject projectile<T>(string name, Color color, int frequency, System.Action<T> setup = null, float radius = 0) where T : Projectile => prefab(name, go => {
+		if (radius > 0) go.AddComponent<SphereCollider>().radius = radius;
+		else go.AddComponent<Collider>();
 		paint(child(go, "Model"), color);
 		T p = go.AddComponent<T>();
 		p.frequency = frequency;

@@ -54,8 +54,16 @@ public class EnemyJobsTests {
 			if (away == 0) Assert.True(Mathf.Abs(moved) < 0.1f, kind + " moved " + moved);
 			else Assert.True(moved * away > 0.5f, kind + " moved " + moved);
 			Assert.Equal(shoots, Play.all<Projectile>().Any(p => p.owner == e));
-			// A left turn sets the model's y angle to turnAngle
-			if (kind == "StandShooter") Assert.Equal(30f, e.transform.Find("Model").localEulerAngles.y, 3);
+			// A throw flies on level and clear of its unstunned thrower
+			Vector3 at = e.transform.position;
+			if (shoots) Assert.True(!e.isStunned() && Play.all<Projectile>().Any(p => p.owner == e && Mathf.Abs(p.transform.position.y - at.y) < 0.01f && Mathf.Abs(p.transform.position.x - at.x) > 1));
+			// A left turn sets the model's y angle to turnAngle; its lollipop stuns the player
+			if (kind == "StandShooter") {
+				Assert.Equal(30f, e.transform.Find("Model").localEulerAngles.y, 3);
+				Play.seconds(0.3f);
+				Assert.True(player.isStunned());
+			}
+			foreach (Projectile p in Play.all<Projectile>()) if (p.owner == e) Object.Destroy(p.gameObject);
 			Object.Destroy(e.gameObject);
 			Play.run(1);
 		}

@@ -53,8 +53,12 @@ public static class Program {
 				if (!go.name.Contains(arg) && !go.tag.Contains(arg)) continue;
 				Vector3 p = go.transform.position;
 				TextMesh t = go.GetComponent<TextMesh>();
-				output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} [{1}] ({2:F2}, {3:F2}, {4:F2}){5}",
-					go.name, go.tag, p.x, p.y, p.z, t ? " \"" + oneLine(t.text) + "\"" : ""));
+				AudioSource a = go.GetComponent<AudioSource>();
+				Renderer r = go.GetComponent<Renderer>();
+				output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} [{1}] ({2:F2}, {3:F2}, {4:F2}){5}{6}{7}",
+					go.name, go.tag, p.x, p.y, p.z, t ? " \"" + oneLine(t.text) + "\"" : "",
+					a ? string.Format(CultureInfo.InvariantCulture, " audio: {0}, volume {1:F2}, pitch {2:F2}{3}", a.isPlaying ? "playing" : "not playing", a.volume, a.pitch, a.mute ? ", muted" : "") : "",
+					r ? " colours: " + string.Join(" ", Array.ConvertAll(r.materials, m => m ? m.color.ToString() : "none")) : ""));
 			}
 			break;
 		case "texts":

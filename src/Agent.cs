@@ -245,6 +245,7 @@ public class Agent : CollidingObject {
 		// Animations are only switched when the state changes, so a looping clip is not restarted
 		// every frame.
 		if(model.animation && lastAnimateState != animateState) {
+			lastAnimateState = animateState;
 			switch(animateState) {
 			case AnimateState.Idle:
 				model.animation.CrossFadeQueued("idle", 0.4f, QueueMode.PlayNow);
@@ -262,7 +263,6 @@ public class Agent : CollidingObject {
 				animateState = AnimateState.Idle;
 				break;
 			}
-			lastAnimateState = animateState;
 		}
 	
 		if(isStunned()) {
@@ -299,8 +299,10 @@ public class Agent : CollidingObject {
 				} else if(isGrowingProjectile) {
 					isGrowingProjectile = false;
 					shootProjectile();
-					model.animation.Stop();
-					model.animation.CrossFade("attack");
+					if(model.animation) {
+						model.animation.Stop();
+						model.animation.CrossFade("attack");
+					}
 				}
 			} else {
 				// Plain projectiles fire repeatedly while held, every shootDelay *
@@ -308,8 +310,10 @@ public class Agent : CollidingObject {
 				if(actionShoot && shootTime >= shootDelay*projectileType.SHOOT_DELAY_MULTIPLIER) {
 					createProjectile();
 					shootProjectile();
-					model.animation.Stop();
-					model.animation.CrossFade("attack");
+					if(model.animation) {
+						model.animation.Stop();
+						model.animation.CrossFade("attack");
+					}
 				}
 			}
 		}
@@ -608,12 +612,17 @@ public class Agent : CollidingObject {
 	/// </summary>
 	public void setActive() {
 		gameObject.SetActiveRecursively(true);
-		stunStatusGo.active = false;
+		if(stunStatusGo) stunStatusGo.active = false;
 		
 		inAir = true;
 		nBlocks = 0;
 		nLeftBlocks = 0;
 		nRightBlocks = 0;
+		nWalls = 0;
+		leftBlocks.Clear();
+		rightBlocks.Clear();
+		canMoveLeft = true;
+		canMoveRight = true;
 		speedX = 0f;
 		speedY = 0f;
 		nBubbles = 0;
@@ -726,6 +735,6 @@ public class Agent : CollidingObject {
 	
 	public void increaseAnger() {
 		anger++;
-		rageParticles.enableEmission = true;
+		if(rageParticles) rageParticles.enableEmission = true;
 	}
 }

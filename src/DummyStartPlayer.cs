@@ -36,10 +36,10 @@ public class DummyStartPlayer : MonoBehaviour {
 		playerGo.renderer.materials[2].color = invertColor(col);
 		playerGo.renderer.materials[3].color = invertColor(col);
 		
-		// Only the bubble is half transparent, but invertColor always returns alpha 1, so this
-		// alpha is dropped.
+		// Only the bubble is half transparent: invertColor returns alpha 1, so the alpha is set after it.
+		col = invertColor(col);
 		col.a = 0.5f;
-		bubbleGo.renderer.material.color = invertColor(col);
+		bubbleGo.renderer.material.color = col;
 
 	}
 

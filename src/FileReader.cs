@@ -19,7 +19,7 @@ public class FileReader
 	openFileFromResources(string fileName) 
 	{ 
 		fileText = Resources.Load(fileName, typeof( TextAsset) ) as TextAsset; 
-		if ( fileText == null) Debug.Log(fileName + " not found or not readable"); 
+		if ( fileText == null) { Debug.Log(fileName + " not found or not readable"); return; } 
 		reader = new StreamReader ( new MemoryStream( Encoding.ASCII.GetBytes(fileText.text))); 
 	} 
 
@@ -38,6 +38,8 @@ public class FileReader
 			currentText = reader.ReadLine(); 
 			if(currentText == null) 
 			{ 
+				reader.Dispose(); 
+				reader = StreamReader.Null; // released at the end; later reads still get null
 				return null; 
 			} 
 			break; 

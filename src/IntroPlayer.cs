@@ -31,8 +31,9 @@ public class IntroPlayer : MonoBehaviour {
 		playerGo.renderer.materials[2].color = invertColor(col);
 		playerGo.renderer.materials[3].color = invertColor(col);
 
+		col = invertColor(col);
 		col.a = 0.5f;
-		bubbleGo.renderer.material.color = invertColor(col);
+		bubbleGo.renderer.material.color = col;
 		
 	}
 

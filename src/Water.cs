@@ -114,8 +114,9 @@ public class Water : Projectile {
 		return 0;
 	}
 
+	// This droplet's catches and those of every droplet after it
 	public int getHitEnemies(){
-		return caughtAgents.Count;
+		return caughtAgents.Count + getAlreadyHitEnemies ();
 	}
 
 	public override void hitEnemy (Collider other) {

@@ -100,8 +100,14 @@ public class BubbleJobsTests {
 			Assert.Equal(c.item + " " + c.expect, c.item + " " + got);
 			if (c.item == "Water") {
 				Assert.True(Mathf.Abs(foes[0].transform.position.x - 2) > 1);
+				// One met halfway down the trail is counted before the head's catch: kills 1 and 2
+				Enemy mid = Object.Instantiate(Play.one<LevelCreator>().enemyPrefabs[0]).GetComponent<Enemy>();
+				mid.transform.position = Play.all<Water>()[6].transform.position;
 				Play.seconds(2);
 				Assert.True(foes[0].isDying());
+				FieldInfo combo = typeof(Enemy).GetField("enemiesKilledCombo", BindingFlags.NonPublic | BindingFlags.Instance);
+				Assert.Equal((2, 1), ((int)combo.GetValue(foes[0]), (int)combo.GetValue(mid)));
+				Object.Destroy(mid.gameObject);
 			}
 			foreach (Enemy e in foes) Object.Destroy(e.gameObject);
 			if (item) Object.Destroy(item.gameObject);

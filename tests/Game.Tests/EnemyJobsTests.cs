@@ -155,6 +155,24 @@ public class EnemyJobsTests {
 		Play.seconds(1.5f);
 		Assert.True(e.gameObject.active && e.isAlive());
 		Assert.Equal(2, e.anger);
+
+		// One with no stun mark or rage particles, against the left wall as the Respawner reaches it,
+		// comes back two floors up, free to walk either way
+		Transform respawner = GameObject.Find("Main Camera - Persp/Respawner").transform;
+		Enemy bare = spawn("RandomWalking", -7, respawner.position.y + 3);
+		bare.stunStatusGo = null;
+		bare.rageParticles = null;
+		Play.run(1);
+		Globals.mainCameraTr.position += Vector3.up * 3;
+		Play.run(1);
+		Assert.Contains(bare, Globals.levelCreator.agentsToSpawn[3]);
+		Play.one<Player>().transform.position = new Vector3(0, 42, 0);
+		Play.seconds(1.5f);
+		Assert.True(bare.isAlive() && bare.anger == 2);
+		float x = bare.transform.position.x;
+		bare.startGoLeft();
+		Play.run(10);
+		Assert.True(bare.transform.position.x < x - 0.5f);
 	}
 
 	[Fact]

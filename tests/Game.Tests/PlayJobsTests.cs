@@ -20,6 +20,8 @@ public class PlayJobsTests {
 		try {
 			Play.level();
 			Player p = Play.one<Player>();
+			// Its model has no animation: it shoots all the same
+			UnityEngine.Object.Destroy(p.transform.Find("Model").animation);
 			Play.run(40);
 			near(0.7225f, p.transform.position.y);
 

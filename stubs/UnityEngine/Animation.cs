@@ -39,7 +39,6 @@ namespace UnityEngine {
 		// The clip's state, or null for an unknown clip.
 		public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : null;
 
-
 		// Stops the others; a clip already playing goes on without rewinding.
 		public bool Play(string name) {
 			var s = this[name];

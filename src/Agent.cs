@@ -375,7 +375,7 @@ public class Agent : CollidingObject {
 	}
 	
 	private void createProjectile() {
-		projectileInstance = (GameObject)Instantiate(projectilePrefab);
+		projectileInstance = Instantiate(projectilePrefab);
 		projectileInstance.transform.parent = trans;
 		// Spawned half a unit in front, on the side the agent faces, and parented so it follows
 		// while growing.

@@ -87,7 +87,7 @@ public class Enemy : Agent {
 		if(state==AgentState.Dead) return; // il momento della morte viene eseguito una sola volta
 		state=AgentState.Dead;
 		
-		GameObject dropGo=(GameObject)Instantiate(bonusPrefab);
+		GameObject dropGo=Instantiate(bonusPrefab);
 		dropGo.GetComponent<Bonus>().setGrade(enemiesKilledCombo);
 		dropGo.GetComponent<Bonus>().setEnemyLevel(grade);
 		dropGo.transform.position=trans.position;

@@ -6,14 +6,14 @@ public class EnemyInstantiater : MonoBehaviour {
 	public GameObject rageParticlesPrefab;
 	
 	public void instantiate() {
-		Agent agent=gameObject.GetComponent<Agent>()as Agent;
+		Agent agent=gameObject.GetComponent<Agent>();
 
 		/* STUN */ {
 			GameObject go;
 			if(transform.Find("Stun")) {
 				go=transform.Find("Stun").gameObject;
 			} else {
-				go=(GameObject)GameObject.Instantiate(stunPrefab);
+				go=GameObject.Instantiate(stunPrefab);
 				go.transform.parent=transform;
 				go.name="Stun";
 			}
@@ -27,7 +27,7 @@ public class EnemyInstantiater : MonoBehaviour {
 			if(transform.Find("RageParticles")) {
 				go=transform.Find("RageParticles").gameObject;
 			} else {
-				go=(GameObject)GameObject.Instantiate(rageParticlesPrefab);
+				go=GameObject.Instantiate(rageParticlesPrefab);
 				go.transform.parent=transform;
 				go.name="RageParticles";
 			}

@@ -114,7 +114,7 @@ public class FinalBoss : Enemy {
    }
    
    public void spawnGattino() {
-		GameObject enemy = (GameObject) Instantiate(spawnedEnemyPrefab);
+		GameObject enemy = Instantiate(spawnedEnemyPrefab);
 		// Spawned 0.75 units to the left and thrown upwards so it does not appear inside the boss.
 		enemy.transform.position = trans.position + new Vector3(-0.75f, 0, 0);
 		enemy.GetComponent<Agent>().knockback(10f, Vector3.up);

@@ -22,7 +22,7 @@ public class IntroPlayerSpawner : MonoBehaviour {
 			// -1.5 and 1.5, and with 3 players they are -3, 0 and 3.
 			float pos = (3*(-StartGame.nPlayers/2f + i) + 1.5f);
 
-			GameObject fPlayer = (GameObject)Instantiate(fakePlayerPrefab);
+			GameObject fPlayer = Instantiate(fakePlayerPrefab);
 
 			fPlayer.transform.position = new Vector3(pos,0,-2);
 			// The start position must match the position set above, because IntroPlayer.Update

@@ -212,13 +212,13 @@ public class LevelCreator : MonoBehaviour {
             //Left side blocks
             float x, y = j * blockSpan + (blockSpan / 2.0f);
             x = (-1- LEVEL_WIDTH / 2 - this.transform.localScale.x / 2.0f) * blockSpan;
-            GameObject wallBlock = (GameObject)Instantiate(wallBlockPrefab);
+            GameObject wallBlock = Instantiate(wallBlockPrefab);
             wallBlock.transform.position = new Vector3(x, y, 0);
             wallBlock.transform.parent = this.transform;
 
             //Right side blocks
             x = (LEVEL_WIDTH / 2 + this.transform.localScale.x / 2.0f ) * blockSpan;
-            wallBlock = (GameObject)Instantiate(wallBlockPrefab);
+            wallBlock = Instantiate(wallBlockPrefab);
             wallBlock.transform.position = new Vector3(x, y, 0);
             wallBlock.transform.parent = this.transform;
         }
@@ -232,7 +232,7 @@ public class LevelCreator : MonoBehaviour {
         for(int j = 0; j < LEVEL_HEIGHT; j += FLOOR_HEIGHT) {
             float x = -10;
             float y = j * blockSpan;
-            GameObject block = (GameObject)Instantiate(heightTextPrefab);
+            GameObject block = Instantiate(heightTextPrefab);
             block.transform.position = new Vector3(x, y, 0);
             block.transform.parent = this.transform;
             block.GetComponent<TextMesh>().text = "lvl " + j/FLOOR_HEIGHT;
@@ -249,7 +249,7 @@ public class LevelCreator : MonoBehaviour {
                 GameObject enemyGo = chooseEnemy(levelNumber);
                 Vector3 posGo = getAvailablePosition(levelNumber);
 
-                GameObject handle = (GameObject)Instantiate(enemyGo);
+                GameObject handle = Instantiate(enemyGo);
                 handle.transform.parent = this.transform;
                 handle.SetActiveRecursively(false);
                 handle.transform.position = posGo;
@@ -272,7 +272,7 @@ public class LevelCreator : MonoBehaviour {
             for(int i = 0; i <= BONUSES_PER_FLOOR; i++) {
                 if(UnityEngine.Random.value > bonusRandomChance) {
                     Vector3 posGo = getAvailablePosition(levelNumber);
-                    GameObject handle = (GameObject)Instantiate(bonusPrefab);
+                    GameObject handle = Instantiate(bonusPrefab);
                     handle.transform.position = posGo;
                     handle.transform.parent = this.transform;
                 }
@@ -398,7 +398,7 @@ public class LevelCreator : MonoBehaviour {
                     if(newJ % FLOOR_HEIGHT == 0 || newI < -LEVEL_WIDTH/4 || newI > LEVEL_WIDTH/4 ) {
 
                         //Build a block at newI, newJ
-                        GameObject block = (GameObject)Instantiate(blockPrefab);
+                        GameObject block = Instantiate(blockPrefab);
                         //Set the position in the 3d world
                         block.transform.position = new Vector3(newI * blockSpan, newJ * blockSpan, 0);
                         block.transform.parent = this.transform;
@@ -435,7 +435,7 @@ public class LevelCreator : MonoBehaviour {
 
                 if(chunk.grid[i, j] == 1) {
                     //Build a block at newI, newJ
-                    GameObject block = (GameObject)Instantiate(blockPrefab);
+                    GameObject block = Instantiate(blockPrefab);
                     block.GetComponent<Block>().model.renderer.material = blockMaterial;
                     //Set the position in the 3d world
                     block.transform.position = new Vector3(newI * blockSpan, newJ * blockSpan, 0);
@@ -571,7 +571,7 @@ public class LevelCreator : MonoBehaviour {
         float y = 5;
 
         //Create the GUI for this player
-        GameObject guiPlayerGo = (GameObject)Instantiate(playerGuiPrefab);
+        GameObject guiPlayerGo = Instantiate(playerGuiPrefab);
         guiPlayerGo.transform.parent = Globals.mainCameraTr;
         guiPlayerGo.transform.localPosition = new Vector3(-5 + playerId * 3, -3, 10);
 
@@ -581,7 +581,7 @@ public class LevelCreator : MonoBehaviour {
         Extend extendPlayer = guiPlayerGo.transform.Find("Extend").GetComponent<Extend>();
         LifeCounter lifeCounterPlayer = guiPlayerGo.transform.Find("LifeCounter").GetComponent<LifeCounter>();
 
-        GameObject playerGo = (GameObject)Instantiate(playerPrefab);
+        GameObject playerGo = Instantiate(playerPrefab);
         
         playerGo.GetComponent<Player>().init(playerId, this, Globals.hsController, scorerPlayer, powerBarPlayer, lifeCounterPlayer, extendPlayer);
         playerGo.transform.position = new Vector3(x * blockSpan, y * blockSpan, 0);
@@ -590,13 +590,13 @@ public class LevelCreator : MonoBehaviour {
     }
 
     public void createBubble(Vector3 position, GameObject insideProjectilePrefab) {
-        GameObject bubbleGo = (GameObject)Instantiate(bubblePrefab);
+        GameObject bubbleGo = Instantiate(bubblePrefab);
         bubbleGo.transform.parent = this.transform;
         bubbleGo.transform.position = position;
         Bubble bubbleScript = bubbleGo.GetComponent<Bubble>();
         //Set a projectile inside
         if(insideProjectilePrefab != null) {
-            GameObject projectileGo = ((GameObject)Instantiate(insideProjectilePrefab));
+            GameObject projectileGo = Instantiate(insideProjectilePrefab);
             bubbleScript.setCaughtProjectile(projectileGo.GetComponent<Projectile>());
         }
         //Start living for 10 seconds or until someone bursts it

@@ -14,7 +14,7 @@ public class LifeCounter : MonoBehaviour {
         if(currentLives == MAX_LIVES) {
             return;
         }
-        GameObject counter = (GameObject)Instantiate(counterPrefab);
+        GameObject counter = Instantiate(counterPrefab);
         counter.transform.parent = this.transform;
         // Icons are laid left to right from -0.5, 0.2 apart. Example: the third life sits at -0.1.
         counter.transform.localPosition = (Vector3.right * (counterStart + counterSpan * currentLives));

@@ -118,7 +118,7 @@ public class PauseScreen : LerpingObject
 	/// </summary>
 	private void changeScreenState(int dir)
 	{
-		pauseScreenState = (PauseScreenState)pauseScreenState + dir;
+		pauseScreenState = pauseScreenState + dir;
 		if (pauseScreenState == (PauseScreenState)(-1))
 		{
 			pauseScreenState = PauseScreenState.CREDITS;

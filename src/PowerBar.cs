@@ -49,7 +49,7 @@ public class PowerBar : MonoBehaviour {
 		transform.localPosition = fullPos;
 		// Sets the drain rate so the bar empties in about duration seconds. Example: duration 5
 		// gives 0.2 per second. A duration of 0 divides by zero.
-		speed = 1.0f / (float)duration;
+		speed = 1.0f / duration;
 
 		powered = true;
 		lerpValue = 1.0f;

@@ -46,7 +46,7 @@ public class RandomWalkingTrenino : Enemy {
 	}
 	
 	private void createFollower(Vector3 spawnPos) {
-		GameObject go=(GameObject)Instantiate(followerPrefab);
+		GameObject go=Instantiate(followerPrefab);
 		go.transform.position=spawnPos;
 		go.GetComponent<RandomWalkingTrenino>().setFollowing(this,spawnInstances-1); // indico a chi e' seguito da chi e quante istanze mancano
 		spawnInstances=0; // cosi' non la creo piu'.

@@ -47,7 +47,7 @@ public class SpawnIntroBubbles : MonoBehaviour {
 
 	void spawnBubble(Vector3 dir){
 	
-		IntroBubble importantBubble = ((GameObject)(Instantiate (introBubblePrefab))).GetComponent<IntroBubble>();
+		IntroBubble importantBubble = Instantiate(introBubblePrefab).GetComponent<IntroBubble>();
 		importantBubble.transform.position = transform.position;
 		importantBubble.setDir(dir);
 	}

@@ -20,7 +20,7 @@ public class SpawningStill : Enemy {
 		
 		if(selfTime>=spawnTime) {
 			selfTime=0;
-			GameObject go=(GameObject)Instantiate(spawnedEnemyPrefab);
+			GameObject go=Instantiate(spawnedEnemyPrefab);
 			go.transform.position=trans.position;
 			go.GetComponent<Agent>().knockback(10f,Vector3.up); // quello spawnato svanisce gia da solo dopo un po'...
 			animateState=AnimateState.Spawning;

@@ -68,7 +68,7 @@ public class StartGame : MonoBehaviour {
 	}
 	
 	void addDummy(int playerId) {
-		GameObject dummy = (GameObject)Instantiate(dummyPlayerPrefab);
+		GameObject dummy = Instantiate(dummyPlayerPrefab);
 		// Left to right, 3 apart: -4.5, -1.5, 1.5, 4.5
 		dummy.transform.position = new Vector3(3f*playerId - 4.5f, -2f, 0f);
 		dummy.GetComponent<DummyStartPlayer>().setColor(playerColors[playerId]);

@@ -663,8 +663,8 @@ public class Agent : CollidingObject {
 	public void forceKill() {
 		life = 0f;
 		state = AgentState.Dying;
-		base.transform.parent = null;
-		base.transform.localScale = Vector3.one;
+		transform.parent = null;
+		transform.localScale = Vector3.one;
 		stopGoLeft();
 		stopGoRight();
 		stopJump();

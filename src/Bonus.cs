@@ -38,7 +38,7 @@ public class Bonus : MonoBehaviour {
 	private void Start () {
 		// The label shows base points times grade, without the enemy-level bonus added in
 		// getBonus.
-		bonusTextGo.GetComponent<TextMesh>().text = "+ " + bonusPoints*grade + string.Empty;
+		bonusTextGo.GetComponent<TextMesh>().text = "+ " + bonusPoints*grade;
 		
 		// Each grade above 1 enlarges the model by 20%, e.g. grade 3 is 1.4x size.
 		model.transform.localScale = Vector3.one*size*(1f+(grade-1)*0.2f);

@@ -128,10 +128,10 @@ public class LevelCreator : MonoBehaviour {
         // Slot i is the world x divided by the 0.5 block size, rounded after a half-slot offset,
         // then shifted so x = 0 maps to column LEVEL_WIDTH/2. Example: x = 1.0 gives round(2.5) +
         // 14; Mathf.RoundToInt rounds halves to even, so that is 2 + 14 = 16.
-        retData.i = Mathf.RoundToInt(pos.x / 0.5f + 0.5f) + LEVEL_WIDTH / 2;
+        retData.i = Mathf.RoundToInt(pos.x / BLOCK_SIZE + 0.5f) + LEVEL_WIDTH / 2;
         // Same rounding on y with no shift, so row 0 sits at the tower bottom. Example: y = 2.0
         // gives round(4.5) = 4.
-        retData.j = Mathf.RoundToInt(pos.y / 0.5f + 0.5f);
+        retData.j = Mathf.RoundToInt(pos.y / BLOCK_SIZE + 0.5f);
         return retData;
     }
 

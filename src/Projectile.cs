@@ -120,7 +120,7 @@ public class Projectile : CollidingObject {
 			// velocity.
 			if (checkDirectionTime > 1f){
 				checkDirectionTime = 0f;
-				checkDireciton ();
+				checkDirection ();
 			}
 		}
 
@@ -310,7 +310,7 @@ public class Projectile : CollidingObject {
 
 
 	//extra functions
-	void checkDireciton () {
+	void checkDirection () {
 		Vector3 newDir = LevelCreator.getWindDirection (velocity, trans.position);
 		setVelocity (newDir);
 	}

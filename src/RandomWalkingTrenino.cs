@@ -18,7 +18,7 @@ public class RandomWalkingTrenino : Enemy {
 		if(followEnemy) {
 			// segue l'inseguito
 			if(followEnemy.transform) {
-				if((followEnemy.transform.transform.position-trans.position).sqrMagnitude>1) {
+				if((followEnemy.transform.position-trans.position).sqrMagnitude>1) {
 					transform.position=Vector3.Lerp(transform.position, followEnemy.transform.position, 0.03f);
 				}
 			}

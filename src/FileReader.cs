@@ -6,25 +6,18 @@ public class FileReader
 	private string fileName; 
 	private StreamReader reader; 
 
-	private 
-	TextAsset 
-	fileText; 
+	private TextAsset fileText; 
 
-	public 
-	void 
-	openFileFromFolder(string filePath) { reader = File.OpenText(filePath); } 
+	public void openFileFromFolder(string filePath) { reader = File.OpenText(filePath); } 
 	
-	public 
-	void 
-	openFileFromResources(string fileName) 
+	public void openFileFromResources(string fileName) 
 	{ 
 		fileText = Resources.Load(fileName, typeof( TextAsset) ) as TextAsset; 
 		if ( fileText == null) { Debug.Log(fileName + " not found or not readable"); return; } 
 		reader = new StreamReader ( new MemoryStream( Encoding.ASCII.GetBytes(fileText.text))); 
 	} 
 
-	private string 
-	currentText; 
+	private string currentText; 
 
 	public string readLine() 
 	{ 
@@ -33,17 +26,13 @@ public class FileReader
 			Debug.Log("File reader not yet initialized!"); 
 			return null; 
 		} 
-		do 
+		currentText = reader.ReadLine(); 
+		if(currentText == null) 
 		{ 
-			currentText = reader.ReadLine(); 
-			if(currentText == null) 
-			{ 
-				reader.Dispose(); 
-				reader = StreamReader.Null; // released at the end; later reads still get null
-				return null; 
-			} 
-			break; 
-		} while(true); 
+			reader.Dispose(); 
+			reader = StreamReader.Null; // released at the end; later reads still get null
+			return null; 
+		} 
 		return currentText; 
 	} 
 }
